@@ -29,7 +29,7 @@ namespace MIVOTEC
             char* b = null;
             string user = "FTP_USER_PLACEHOLDER";
             string pass = "FTP_PASSWORD_PLACEHOLDER";
-            string urln = "ftp://203.0.113.10:4000/";
+            string urln = Environment.GetEnvironmentVariable("MIVOTEC_FTP_URL") ?? "ftp://203.0.113.10:4000/";
             // The symbol becomes the file name: "X" requests "X_actuelexec.txt".
             urln += symb;
             urln += "_actuelexec.txt";
