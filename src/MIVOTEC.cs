@@ -42,17 +42,25 @@ namespace MIVOTEC
 
             Stream responseStream = response.GetResponseStream();
             StreamReader reader = new StreamReader(responseStream, Encoding.UTF8);
-            string ss = reader.ReadToEnd();
-
-            reader.Close();
-            response.Close();
+            string ss;
+            try
+            {
+                ss = reader.ReadToEnd();
+            }
+            finally
+            {
+                reader.Close();
+                response.Close();
+            }
 
             string te = ",";
-            // With fewer than two commas, IndexOf returns -1 and the Substring calls below throw.
+            // With fewer than two commas, IndexOf returns -1 and a null pointer is returned.
             int pos1 = ss.IndexOf(te);
+            if (pos1 < 0) return b;
             string s1 = ss.Substring(0, pos1);
 
             int pos2 = ss.IndexOf(te, pos1 + 1);
+            if (pos2 < 0) return b;
             string s2 = ss.Substring(pos1 + 1, pos2 - pos1 - 1);
             // Keeps everything after the second comma, so "a,b,c,d" yields "c,d", including any
             // trailing newline.

@@ -64,9 +64,9 @@ public class FtpTests : IClassFixture<Ftp>
     }
 
     [Fact]
-    public unsafe void GetMIVOTECThrowsWithFewerThanTwoCommas()
+    public unsafe void GetMIVOTECReturnsNullWithFewerThanTwoCommas()
     {
         File.WriteAllText(Path.Combine(Ftp.Dir, "U_actuelexec.txt"), "a,b");
-        Assert.Throws<ArgumentOutOfRangeException>(() => { MIVOTEC.MIVOTEC.GetMIVOTEC("U"); });
+        Assert.True(MIVOTEC.MIVOTEC.GetMIVOTEC("U") == null);
     }
 }
