@@ -14,8 +14,7 @@ namespace MIVOTEC
         }
         public static string TestString()
         {
-            string a = "abcdefg";
-            return a;
+            return "abcdefg";
         }
         public static unsafe char* TestString2()
         {
